@@ -921,8 +921,9 @@ public class BlocksCreator : MonoBehaviour
     }
 
     /// <summary>
-    /// Copies each spawn point's clusterPosition into truePosition after a Refresh, for at most the
-    /// first 100 points. SpawnClusters2 reads truePosition, so this copy has to run first.
+    /// Copies each spawn point's clusterPosition, clusterPosition1 and clusterPosition2 into
+    /// truePosition, truePosition1 and truePosition2 after a Refresh, for at most the first 100
+    /// points. SpawnClusters2 reads them, so this copy has to run first.
     /// </summary>
     public void getTrueClusterPosition(LevelBlock pBlock)
     {
@@ -946,6 +947,8 @@ public class BlocksCreator : MonoBehaviour
             var spawnPosition = spawnPoints[i].clusterPosition;
 
             spawnPoints[i].truePosition = spawnPosition;
+            spawnPoints[i].truePosition1 = spawnPoints[i].clusterPosition1;
+            spawnPoints[i].truePosition2 = spawnPoints[i].clusterPosition2;
 
         }
     }

@@ -118,6 +118,7 @@ public class ScreenScore : MonoBehaviour, IScreens {
 
 		I2.Loc.LocalizationManager.OnLocalizeEvent += SetFeedback;
 		I2.Loc.LocalizationManager.OnLocalizeEvent += UpdateTexts;
+		SocialLogic.onScoreSaved += ScoreSaved;
 		// On the free store build the unlock button is hidden and moved to y -600 before the grid
 		// lays out, so it takes no slot.
 		if(GameSettings.IsPublicFreeStore) {

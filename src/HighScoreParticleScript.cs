@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HighScoreParticleScript : MonoBehaviour
+{
+    public void TriggerParticles()
+    {
+        GetComponent<ParticleSystem>().Play(true);
+    }
+}

@@ -1,0 +1,5 @@
+public enum SoundEffectChannels
+{
+    Game,
+    Rocket
+}
