@@ -80,9 +80,11 @@ public class GameLogic : MonoBehaviour
         blocksCreator.getTrueClusterPosition(blockActive);
         blocksCreator.Create();
 
-        // Pooled rockets come back with their listeners, so each is added once only.
+        // Pooled rockets come back with their listeners, so each is added once only, and with the
+        // collider that their last hit turned off.
         foreach (Rocket r in rocketList)
         {
+            r.SetColliders(true);
             r.OnSuccess -= OnRocketSuccess;
             r.OnSuccess += OnRocketSuccess;
             r.OnFailed -= OnRocketFailed;
