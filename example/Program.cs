@@ -43,7 +43,7 @@ public static class Program
     }
 
     /// <summary>Waits for the focused rocket to meet the condition, then taps.</summary>
-    static void TapWhen(GameLogic logic, Func<Rocket, bool> moment, string what)
+    public static void TapWhen(GameLogic logic, Func<Rocket, bool> moment, string what)
     {
         Expect(EngineLoop.RunUntil(() => logic.activeRocket != null && logic.activeRocket.isInteractionEnabled && moment(logic.activeRocket), 10), "the moment to " + what);
         Console.WriteLine("[host] " + what);
