@@ -15,8 +15,7 @@ namespace Tapdaq
 
     public enum TDBannerPosition
     {
-        Top,
-        Bottom
+        Top
     }
 
     public class TDAdEvent
@@ -33,7 +32,6 @@ namespace Tapdaq
 
     public class TDVideoReward
     {
-        public string tag;
     }
 
     public static class TDCallbacks
@@ -139,9 +137,7 @@ namespace Tapdaq
             yield return null;
             TDCallbacks.Displayed(new TDAdEvent("REWARD_AD", tag));
             yield return new WaitForSeconds(VideoSeconds);
-            TDVideoReward reward = new TDVideoReward();
-            reward.tag = tag;
-            TDCallbacks.Validated(reward);
+            TDCallbacks.Validated(new TDVideoReward());
             TDCallbacks.Closed(new TDAdEvent("REWARD_AD", tag));
             player.SetActive(false);
         }

@@ -45,11 +45,6 @@ namespace UnityEngine
             clone.SetActive(source.activeSelf);
             return (T)map[original];
         }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
     }
 
     public sealed class GameObject : Object

@@ -88,8 +88,7 @@ namespace UnityEngine
 
     public enum ScreenOrientation
     {
-        Portrait = 1,
-        LandscapeLeft = 3
+        Portrait = 1
     }
 
     public static class Screen

@@ -12,8 +12,6 @@ namespace Vectrosity
 
     public enum Joins
     {
-        Fill,
-        Weld,
         None
     }
 
