@@ -9,7 +9,7 @@ public class Cluster : MonoBehaviour
     public ClusterSpawnPoint.ClusterType type;
     public bool isInitialized;
     public bool isFinished;
-    public int size;
+    private int size;
 
     private float delay;
     private float waited;
