@@ -119,13 +119,14 @@ public class BackgroundManagerScript : MonoBehaviour
 				Color nc = new Color (cf.r + rr, cf.g + gg, cf.b + bb, 1);
 				
 				//making sure it lands on the end color 
-				if (nc.r == cf.r & nc.r != ef.r) {
+				// (a channel the step did not move, or moved onto or past it, takes the end colour)
+				if ((nc.r == cf.r | (nc.r - ef.r) * (cf.r - ef.r) <= 0) & nc.r != ef.r) {
 					nc = new Color (ef.r, nc.g, nc.b, nc.a);
 				}
-				if (nc.g == cf.g & nc.g != ef.g) {
+				if ((nc.g == cf.g | (nc.g - ef.g) * (cf.g - ef.g) <= 0) & nc.g != ef.g) {
 					nc = new Color (nc.r, ef.g, nc.b, nc.a);
 				}
-				if (nc.b == cf.b & nc.b != ef.b) {
+				if ((nc.b == cf.b | (nc.b - ef.b) * (cf.b - ef.b) <= 0) & nc.b != ef.b) {
 					nc = new Color (nc.r, nc.g, ef.b, nc.a);
 				}
 				
@@ -135,13 +136,14 @@ public class BackgroundManagerScript : MonoBehaviour
 					Color ncc = new Color (cf.r + rr, cf.g + gg, cf.b + bb, t.color.a);
 					
 					//making sure it lands on the end color 
-					if (ncc.r == cf.r & ncc.r != ef.r) {
+					// (a channel the step did not move, or moved onto or past it, takes the end colour)
+					if ((ncc.r == cf.r | (ncc.r - ef.r) * (cf.r - ef.r) <= 0) & ncc.r != ef.r) {
 						ncc = new Color (ef.r, ncc.g, ncc.b, ncc.a);
 					}
-					if (ncc.g == cf.g & ncc.g != ef.g) {
+					if ((ncc.g == cf.g | (ncc.g - ef.g) * (cf.g - ef.g) <= 0) & ncc.g != ef.g) {
 						ncc = new Color (ncc.r, ef.g, ncc.b, ncc.a);
 					}
-					if (ncc.b == cf.b & ncc.b != ef.b) {
+					if ((ncc.b == cf.b | (ncc.b - ef.b) * (cf.b - ef.b) <= 0) & ncc.b != ef.b) {
 						ncc = new Color (ncc.r, ncc.g, ef.b, ncc.a);
 					}
 					

@@ -42,6 +42,8 @@ public class LevelTests
         Scene s = Game.Load();
         s.logic.enabled = false;
         s.logic.currentLevel = 1;
+        // From the white start no channel is a whole number of steps from this band colour.
+        s.bgManager.color2 = new Color32(200, 10, 90, 255);
         s.bgManager.setBGColor();
         Assert.True(s.bgManager.fadeColor);
         Assert.Equal(s.bgManager.color2.r, s.bgManager.fadeEndColor.r);
@@ -54,6 +56,19 @@ public class LevelTests
         Assert.Equal(fading.b, s.bgManager.mainCam.backgroundColor.b);
         Assert.Equal(0, s.bgManager.mainCam.backgroundColor.a);
         Assert.Equal(fading.r, s.bgManager.bgplate.color.r);
+
+        // The fade lands on the band colour, stops, and stays there.
+        EngineLoop.Run(1.5f);
+        Assert.False(s.bgManager.fadeColor);
+        for (int i = 0; i < 2; i++)
+        {
+            Color[] targets = { s.bgManager.backgroundTextures[0].color, s.bgManager.backgroundTextures[1].color,
+                s.bgManager.azHider.color, s.bgManager.mainCam.backgroundColor, s.bgManager.bgplate.color };
+            foreach (Color c in targets)
+                Assert.Equal((200, 10, 90), (((Color32)c).r, ((Color32)c).g, ((Color32)c).b));
+            Assert.Equal(0, s.bgManager.mainCam.backgroundColor.a);
+            EngineLoop.Step();
+        }
 
         // Bands are ascending: level 5 is past color3Start (2) and before color4Start.
         s.logic.currentLevel = 5;
