@@ -17,12 +17,12 @@ public class Backgrounds : MonoBehaviour {
 	
 	/// <summary>
 	/// Picks random indices until a free one appears; with every entry used, or none found, this
-	/// never returns.
+	/// returns null.
 	/// </summary>
 	public BackgroundItem GetBackground () {
 		
 		bool passed = false;
-		while (!passed){
+		while (!passed && System.Array.IndexOf(used, false) >= 0){
 			int index = UnityEngine.Random.Range(0, lines.Length);
 			
 			bool isUsed = used[index];

@@ -433,7 +433,7 @@ public class LevelBlock : MonoBehaviour
 		
 		levelStartTime = Time.time;
 		
-		// GetBackground never returns while every line is taken, so each level must free its line
+		// GetBackground returns null while every line is taken, so each level must free its line
 		// on hide.
 		bgItem = bgBase.GetBackground ();
 		bgItem.Enable ();

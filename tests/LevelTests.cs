@@ -29,6 +29,10 @@ public class LevelTests
         BackgroundItem b = s.backgrounds.GetBackground();
         BackgroundItem c = s.backgrounds.GetBackground();
         Assert.Equal(3, new[] { a, b, c }.Distinct().Count());
+        // With every line lent there is none to give, and the call comes back.
+        System.Threading.Tasks.Task<BackgroundItem> none = System.Threading.Tasks.Task.Run(s.backgrounds.GetBackground);
+        Assert.True(none.Wait(2000));
+        Assert.Null(none.Result);
         b.Enable();
         Assert.True(b.GetComponent<Renderer>().enabled);
         b.Disable();
