@@ -210,7 +210,7 @@ public class ScreenScore : MonoBehaviour, IScreens {
 		
 		int scoreTop = 0;
 		if(PlayerPrefs.GetInt("MASTERMODE", 0) == 0) {
-			scoreTop = PlayerPrefs.GetInt("LEVEL_CURRENT", 0);
+			scoreTop = PlayerPrefs.GetInt("SCORE_TOP", 0);
 		} else {
 			scoreTop = PlayerPrefs.GetInt("SCORE_TOP_MASTER", 0);
 		}

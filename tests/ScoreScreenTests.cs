@@ -32,10 +32,12 @@ public class ScoreScreenTests
         Assert.Equal(new[] { false, true, true, false, true, true }, score.btnList.Select(Shown));
         Assert.True(Tapdaq.AdManager.BannerShown);
 
-        // With level 3 saved there is nothing to continue: only play.
-        s = Game.Start(scene => PlayerPrefs.SetInt("LEVEL_CURRENT", 2));
+        // With level 3 saved there is nothing to continue: only play. The stored best stays and shows.
+        s = Game.Start(scene => { PlayerPrefs.SetInt("LEVEL_CURRENT", 2); PlayerPrefs.SetInt("SCORE_TOP", 5); });
         Game.FailToScore(s);
         Assert.Equal(new[] { true, false, false, false, true, true }, s.score.btnList.Select(Shown));
+        Assert.Equal("Level 6", s.score.txtScore[0].text);
+        Assert.Equal(5, PlayerPrefs.GetInt("SCORE_TOP"));
     }
 
     [Fact]
