@@ -801,10 +801,15 @@ public class BlocksCreator : MonoBehaviour
             {
                 pDelay += logic.clusterDelay;
 
-                // The plain Double and Tripple side clusters use clusterPosition1, which never
-                // passes through the screen-size correction. Only the text variants below read
-                // truePosition1 and get corrected.
+                // The plain Double and Tripple side clusters use clusterPosition1 with the same
+                // screen-size correction as the main cluster and the text variants below.
                 spawnPosition = spawnPoints[i].clusterPosition1;
+
+                if (Display.displays[0].systemHeight >= 2430 & Display.displays[0].systemHeight <= 2440 &&
+                    Display.displays[0].systemWidth >= 1120 & Display.displays[0].systemWidth <= 1140)
+                {
+                    spawnPosition = iPhoneXPlacementFix(spawnPosition);
+                }
 
                 instantiatedItem = ResourcePool.Fetch("Cluster " + pSize, spawnPosition, Quaternion.identity,
                     pBlock.transform);
@@ -821,6 +826,12 @@ public class BlocksCreator : MonoBehaviour
                 pDelay += logic.clusterDelay;
 
                 spawnPosition = spawnPoints[i].clusterPosition2;
+
+                if (Display.displays[0].systemHeight >= 2430 & Display.displays[0].systemHeight <= 2440 &&
+                    Display.displays[0].systemWidth >= 1120 & Display.displays[0].systemWidth <= 1140)
+                {
+                    spawnPosition = iPhoneXPlacementFix(spawnPosition);
+                }
                 instantiatedItem = ResourcePool.Fetch("Cluster " + pSize, spawnPosition, Quaternion.identity,
                     pBlock.transform);
 

@@ -64,15 +64,20 @@ public class RuleTests
     [Fact]
     public void OnTheTallNotchedScreenClustersMoveTowardTheOrigin()
     {
-        Vector3 spawn = Vector3.zero;
+        Vector3 spawn = Vector3.zero, side = Vector3.zero;
         Scene s = Game.Start(scene =>
         {
             Display.displays[0].systemWidth = 1125;
             Display.displays[0].systemHeight = 2436;
-            spawn = scene.blocks[0].GetComponentInChildren<ClusterSpawnPoint>().transform.position;
+            PlayerPrefs.SetInt("LEVEL_CURRENT", 1);
+            ClusterSpawnPoint split = scene.blocks[1].GetComponentInChildren<ClusterSpawnPoint>();
+            spawn = split.transform.position;
+            side = split.transform.GetChild(0).position;
         });
+        // The split cluster and its side cluster move alike.
         Vector3 placed = s.logic.clusterList[0].transform.position;
         Assert.Equal(spawn.y / 1.2728443f, placed.y, 3);
+        Assert.Equal(side.x / 1.19863f, s.logic.clusterList[1].transform.position.x, 3);
         Assert.Equal(new Vector3(10, 10, 0).x / 1.19863f, s.creator.iPhoneXPlacementFix(new Vector3(10, 10, 0)).x, 4);
     }
 
