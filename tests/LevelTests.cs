@@ -30,9 +30,11 @@ public class LevelTests
         BackgroundItem c = s.backgrounds.GetBackground();
         Assert.Equal(3, new[] { a, b, c }.Distinct().Count());
         // With every line lent there is none to give, and the call comes back.
-        System.Threading.Tasks.Task<BackgroundItem> none = System.Threading.Tasks.Task.Run(s.backgrounds.GetBackground);
-        Assert.True(none.Wait(2000));
-        Assert.Null(none.Result);
+        BackgroundItem none = a;
+        System.Threading.Thread ask = new System.Threading.Thread(() => none = s.backgrounds.GetBackground()) { IsBackground = true };
+        ask.Start();
+        Assert.True(ask.Join(2000));
+        Assert.Null(none);
         b.Enable();
         Assert.True(b.GetComponent<Renderer>().enabled);
         b.Disable();
