@@ -64,9 +64,10 @@ public class AdLogic : ScriptableObject
     }
 
     /// <summary>
-    /// This type is a ScriptableObject, so Unity does not send it this message on its own.
+    /// This type is a ScriptableObject, so Unity does not send it this message on its own;
+    /// GameLogic hands it on.
     /// </summary>
-    private void OnApplicationPause(bool pauseStatus)
+    public void OnApplicationPause(bool pauseStatus)
     {
         Tapdaq.AdManager.OnApplicationPause(pauseStatus);
     }

@@ -58,6 +58,14 @@ public class GameLogic : MonoBehaviour
     }
 
     /// <summary>
+    /// Unity sends the pause to scene objects only; the ad library hears it through AdLogic.
+    /// </summary>
+    void OnApplicationPause(bool pauseStatus)
+    {
+        AdLogic.Instance.OnApplicationPause(pauseStatus);
+    }
+
+    /// <summary>
     /// A run begins at the saved level, or at 0 in master mode.
     /// </summary>
     void StartRun()
