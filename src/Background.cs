@@ -58,7 +58,7 @@ public class Background : MonoBehaviour {
 		
 		// Width 5 with no joins; the point array is sized to the total placeholder count.
 		VectorLine line = new VectorLine(name + "-Line", points, material, 5, LineType.Discrete, Joins.None);
-		line.vectorObject.transform.parent = transform.parent.transform;
+		line.vectorObject.transform.parent = transform.parent;
 		line.vectorObject.transform.localPosition = Vector3.zero;
 		line.vectorObject.transform.localScale  = Vector3.one;
 		line.vectorObject.layer = 8; // ugh hardcode
@@ -72,7 +72,7 @@ public class Background : MonoBehaviour {
 		
 		
 		
-		BackgroundItem item = line.vectorObject.gameObject.AddComponent<BackgroundItem>();
+		BackgroundItem item = line.vectorObject.AddComponent<BackgroundItem>();
 		item.SetLine(line);
 		
 		// The source object is hidden; only the vector object stays in the scene.

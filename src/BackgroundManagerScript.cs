@@ -76,7 +76,7 @@ public class BackgroundManagerScript : MonoBehaviour
 		if (fadeColor) {
 			// The first texture is the reference colour; every other target follows its value, not
 			// its own.
-			Color32 cc = (Color32)backgroundTextures [0].color;
+			Color32 cc = backgroundTextures [0].color;
 			
 			// Stops only on exact byte equality of r, g and b; alpha is ignored.
 			if (cc.r == fadeEndColor.r & cc.g == fadeEndColor.g & cc.b == fadeEndColor.b) {

@@ -128,7 +128,7 @@ public class LevelBlock : MonoBehaviour
 	public string getLevelWord ()
 	{
 		string word = string.Empty + cluster0Text + cluster1Text + cluster2Text + cluster3Text + cluster4Text + cluster5Text + cluster6Text;
-		if (word.ToString () == string.Empty) {
+		if (word == string.Empty) {
 			return "NO WORD";
 		} else {
 			return word;

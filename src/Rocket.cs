@@ -164,7 +164,7 @@ public class Rocket : MonoBehaviour, IRocket
             // Double and tripple rockets have no art for sprites 1, 2 and 5, so they fall back to
             // 0; single rockets swap 5 for 6. For example, sprite 5 on a double rocket gives
             // "g_game-rocket-0-double-enabled".
-            if (prefixes.ToString() == "double-" || prefixes.ToString() == "tripple-")
+            if (prefixes == "double-" || prefixes == "tripple-")
             {
                 if (spriteNumber == 1 || spriteNumber == 2 || spriteNumber == 5)
                 {

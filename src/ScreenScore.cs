@@ -837,7 +837,7 @@ public class ScreenScore : MonoBehaviour, IScreens {
 
 		url = "https://play.google.com/store/apps/developer?id=Sample+Games+Studio";
 
-		if (url.ToString() != string.Empty.ToString())
+		if (url != string.Empty)
 		{
 			Application.OpenURL(url);
 		}
