@@ -205,7 +205,6 @@ public class BackgroundManagerScript : MonoBehaviour
 		
 		
 		//begin color change
-		Color nc = cc;
 		// Alpha is not compared, so colours that differ only in alpha start no fade.
 		if (fadeEndColor.r != cc.r | fadeEndColor.g != cc.g | fadeEndColor.b != cc.b) {
 			

@@ -81,17 +81,13 @@ public class BlocksCreator : MonoBehaviour
         // path must therefore hold at least one point or this indexing throws.
         var spawnPosition = pBlock.path[0] + pBlock.transform.up * 2f;
 
-        var rSpeed = 1f;
-
-        rSpeed = pBlock.speedOffset;
+        var rSpeed = pBlock.speedOffset;
 
         // Speed scales with the path length, so a longer path gets a proportionally faster rocket.
         // For example, Distance 10, default 0.5 and speedOffset 1.2 gives 6.
         var rocketSpeed = pBlock.Distance * logic.rocketMoveSpeedDefault * rSpeed;
         var rocketSize = 1f;
-        float rotationSpeed = 1;
-
-        rotationSpeed = pBlock.rotationSpeed;
+        float rotationSpeed = pBlock.rotationSpeed;
 
         // Spawn a rocket for every child spawn point
 
@@ -481,15 +477,11 @@ public class BlocksCreator : MonoBehaviour
 
         var spawnPosition = pBlock.path[0] + pBlock.transform.up * 2f;
 
-        var rSpeed = 1f;
-
-        rSpeed = pBlock.speedOffset;
+        var rSpeed = pBlock.speedOffset;
 
         var rocketSpeed = pBlock.Distance * logic.rocketMoveSpeedDefault * rSpeed;
         var rocketSize = 1f;
-        float rotationSpeed = 1;
-
-        rotationSpeed = pBlock.rotationSpeed;
+        float rotationSpeed = pBlock.rotationSpeed;
 
         // Spawn a rocket for every child spawn point
 
@@ -941,7 +933,6 @@ public class BlocksCreator : MonoBehaviour
         var spawnPoints = new List<ClusterSpawnPoint>(pBlock.GetComponentsInChildren<ClusterSpawnPoint>());
 
         var maxAmount = 100;
-        var pDelay = 0f;
 
         spawnPoints = spawnPoints.GetRange(0, maxAmount < spawnPoints.Count ? maxAmount : spawnPoints.Count);
 
@@ -951,13 +942,7 @@ public class BlocksCreator : MonoBehaviour
             //refresh the values of the cluster spawn points to what is currently being used for the mobile game
             spawnPoints[i].Refresh( false);
 
-            pDelay += logic.clusterDelay;
-
-            var pSize = 0;
-            var cType = spawnPoints[i].type;
-            var spawnPosition = spawnPoints[i].clusterPosition;
-
-            spawnPoints[i].truePosition = spawnPosition;
+            spawnPoints[i].truePosition = spawnPoints[i].clusterPosition;
             spawnPoints[i].truePosition1 = spawnPoints[i].clusterPosition1;
             spawnPoints[i].truePosition2 = spawnPoints[i].clusterPosition2;
 

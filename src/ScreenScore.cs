@@ -944,9 +944,6 @@ public class ScreenScore : MonoBehaviour, IScreens {
 	}
 
 	private void UpdateTVSelected() {
-		Vector3 vecNone = Vector3.one;
-		Vector3 vecSelect = new Vector3(1.2f, 1.2f, 1.2f);
-
 		Debug.Log("UpdateTVSelected: " + indexTVIndex);
 	}
 	
