@@ -115,7 +115,7 @@ public class BlocksCreator : MonoBehaviour
                     ? "Rocket Double"
                     : "Rocket Tripple";
 
-                var rocketMultipleDialogAmount = spawnPoints[i].type == ClusterSpawnPoint.ClusterType.DoubleNormal ||
+                var rocketMultipleAmount = spawnPoints[i].type == ClusterSpawnPoint.ClusterType.DoubleNormal ||
                                                  spawnPoints[i].type == ClusterSpawnPoint.ClusterType.DoubleRotate
                     ? 2
                     : 3;
@@ -126,7 +126,7 @@ public class BlocksCreator : MonoBehaviour
 
                 // Each sub-rocket consumes its own depth value and is added to rocketList, so the
                 // list holds more entries than there are spawn points.
-                for (int k = 0; k < rocketMultipleDialogAmount; k++)
+                for (int k = 0; k < rocketMultipleAmount; k++)
                 {
                     var instantiatedMultiItem = ResourcePool.Fetch("Rocket", spawnPosition, Quaternion.identity,
                         pBlock.transform);
@@ -158,7 +158,7 @@ public class BlocksCreator : MonoBehaviour
                     ? "Rocket Double"
                     : "Rocket Tripple";
 
-                var rocketMultipleDialogAmount =
+                var rocketMultipleAmount =
                     spawnPoints[i].type == ClusterSpawnPoint.ClusterType.TextClusterDoubleNormal ||
                     spawnPoints[i].type == ClusterSpawnPoint.ClusterType.TextClusterDoubleRotate
                         ? 2
@@ -168,7 +168,7 @@ public class BlocksCreator : MonoBehaviour
                     pBlock.transform);
                 rocket = instantiatedItem.GetComponent<RocketMultiple>();
 
-                for (int k = 0; k < rocketMultipleDialogAmount; k++)
+                for (int k = 0; k < rocketMultipleAmount; k++)
                 {
                     var instantiatedMultiItem = ResourcePool.Fetch("Rocket", spawnPosition, Quaternion.identity,
                         pBlock.transform);
@@ -504,7 +504,7 @@ public class BlocksCreator : MonoBehaviour
                     ? "Rocket Double"
                     : "Rocket Tripple";
 
-                var rocketMultipleDialogAmount = spawnPoints[i].type == ClusterSpawnPoint.ClusterType.DoubleNormal ||
+                var rocketMultipleAmount = spawnPoints[i].type == ClusterSpawnPoint.ClusterType.DoubleNormal ||
                                                  spawnPoints[i].type == ClusterSpawnPoint.ClusterType.DoubleRotate
                     ? 2
                     : 3;
@@ -513,7 +513,7 @@ public class BlocksCreator : MonoBehaviour
                     pBlock.transform);
                 rocket = instantiatedItem.GetComponent<RocketMultiple>();
 
-                for (int k = 0; k < rocketMultipleDialogAmount; k++)
+                for (int k = 0; k < rocketMultipleAmount; k++)
                 {
                     var instantiatedMultiItem = ResourcePool.Fetch("Rocket", spawnPosition, Quaternion.identity,
                         pBlock.transform);
@@ -545,7 +545,7 @@ public class BlocksCreator : MonoBehaviour
                     ? "Rocket Double"
                     : "Rocket Tripple";
 
-                var rocketMultipleDialogAmount =
+                var rocketMultipleAmount =
                     spawnPoints[i].type == ClusterSpawnPoint.ClusterType.TextClusterDoubleNormal ||
                     spawnPoints[i].type == ClusterSpawnPoint.ClusterType.TextClusterDoubleRotate
                         ? 2
@@ -555,7 +555,7 @@ public class BlocksCreator : MonoBehaviour
                     pBlock.transform);
                 rocket = instantiatedItem.GetComponent<RocketMultiple>();
 
-                for (int k = 0; k < rocketMultipleDialogAmount; k++)
+                for (int k = 0; k < rocketMultipleAmount; k++)
                 {
                     var instantiatedMultiItem = ResourcePool.Fetch("Rocket", spawnPosition, Quaternion.identity,
                         pBlock.transform);
