@@ -243,7 +243,7 @@ public class BlocksCreator : MonoBehaviour
                 if (rocket != rocket2)
                 {
 
-                    Physics2D.IgnoreCollision(rocket.gameObject1.GetComponent<BoxCollider2D>(), rocket2.gameObject1.GetComponent<BoxCollider2D>());
+                    Physics2D.IgnoreCollision(rocket.gameObject.GetComponent<BoxCollider2D>(), rocket2.gameObject.GetComponent<BoxCollider2D>());
                 }
             }
         }
@@ -622,7 +622,7 @@ public class BlocksCreator : MonoBehaviour
                 if (rocket != rocket2)
                 {
 
-                    Physics2D.IgnoreCollision(rocket.gameObject1.GetComponent<BoxCollider2D>(), rocket2.gameObject1.GetComponent<BoxCollider2D>());
+                    Physics2D.IgnoreCollision(rocket.gameObject.GetComponent<BoxCollider2D>(), rocket2.gameObject.GetComponent<BoxCollider2D>());
                 }
             }
         }

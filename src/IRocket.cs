@@ -7,7 +7,7 @@ public interface IRocket
 {
     bool turnedLeft { get; set; }
 
-    GameObject gameObject1 { get; }
+    GameObject gameObject { get; }
 
     void Boot(Vector3[] pPath, ClusterSpawnPoint.ClusterType cType, float pDelay, float pMoveTime, float pMoveSpeed, float pRotationSpeed, float pReleaseSpeedMultiplier, float pSize, int pDepth, bool pIsChild);
 }

@@ -96,11 +96,6 @@ public class Rocket : MonoBehaviour, IRocket
         }
     }
 
-    public GameObject gameObject1
-    {
-        get { return base.gameObject; }
-    }
-
     /// <summary>
     /// Sprites are gathered before MakePixelPerfect, which walks this array; the body is put to
     /// sleep so physics does not move the rocket while it sits on its path.
